@@ -71,4 +71,46 @@ namespace UpdateFiddler
         Execute = 0,
         Install = 1,
     }
+
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+    class WinTrustData
+    {
+        uint StructSize = (uint)Marshal.SizeOf(typeof(WinTrustData));
+        IntPtr PolicyCallbackData;
+        IntPtr SIPClientData;
+        WinTrustDataUIChoice UIChoice = WinTrustDataUIChoice.None;
+        WinTrustDataRevocationChecks RevocationChecks;
+        WinTrustDataChoice UnionChoice = WinTrustDataChoice.File;
+        IntPtr FileInfoPtr;
+        WinTrustDataStateAction StateAction;
+        IntPtr StateData;
+        String URLReference;
+        uint ProvFlags;
+        WinTrustDataUIContext UIContext;
+
+        public WinTrustData(String sFileName)
+        {
+            WinTrustFileInfo oFileInfo = new WinTrustFileInfo(sFileName);
+            FileInfoPtr = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(WinTrustFileInfo)));
+            Marshal.StructureToPtr(oFileInfo, FileInfoPtr, false);
+        }
+
+        ~WinTrustData()
+        {
+            Marshal.FreeCoTaskMem(FileInfoPtr);
+        }
+    }
+
+    static class SignatureChecker
+    {
+        [DllImport("wintrust.dll")]
+        static extern uint WinVerifyTrust(IntPtr hWnd, [MarshalAs(UnmanagedType.LPStruct)] Guid pgActionID, WinTrustData pWVTData);
+
+        static readonly Guid WINTRUST_ACTION_GENERIC_VERIFY_V2 = new Guid("{00AAC56B-CD44-11d0-8CC2-00C04FC295EE}");
+
+        internal static bool IsTrusted(String sFileName)
+        {
+            return WinVerifyTrust(IntPtr.Zero, WINTRUST_ACTION_GENERIC_VERIFY_V2, new WinTrustData(sFileName)) == 0;
+        }
+    }
 }
